@@ -448,7 +448,8 @@ namespace ASM970.control.GUI.LPanel
 			}
 			// Numeric titles are sorted as numbers and re-rendered from int. Empty or null titles
 			// collapse into one msg1203 entry in the last slot. Other titles are dropped, leaving
-			// null slots. Example: {"10","2",null,"abc"} gives {"2","10",null,msg1203}.
+			// null slots that analyzeXml and analyzeXml_IDsort pass over. Example:
+			// {"10","2",null,"abc"} gives {"2","10",null,msg1203}.
 			string[] retArr = new string[srcTitle.Length];
 			int i = 0;
 
@@ -510,6 +511,10 @@ namespace ASM970.control.GUI.LPanel
 			this.HomeMonitorID.Clear();
 			foreach (string title_s in title_ar)
 			{
+				if (title_s == null)
+				{
+					continue;
+				}
 				MonitorGroup mg = new MonitorGroup();    // モニターのグループ
 				mg.onGroupClicked += new RoutedEventHandler(grp_GroupClicked);
 				mg.onGroupDClicked += new MouseButtonEventHandler(grp_GroupDClicked);
@@ -831,6 +836,10 @@ namespace ASM970.control.GUI.LPanel
 			List<MonitorItemInfo_IDsort> outputMonitorInfoAr = new List<MonitorItemInfo_IDsort>();
 			foreach (string title_s in title_ar)
 			{
+				if (title_s == null)
+				{
+					continue;
+				}
 				string title_t = title_s;
 				// m_count indexes W_MonGrp_H while the first titles are compared with the home
 				// groups in turn. Once it reaches CCNumber, it is pinned at 0 for every remaining
