@@ -510,6 +510,7 @@ namespace ASM970.control.GUI.LPanel
         /// <param name="e">イベント</param>
         private void CameraPanel_onItemClicked(object sender, RoutedEventArgs e)
         {
+            setClickedCamItem(sender as CameraItem);
             if (onClickCameraButton != null)
                 onClickCameraButton(sender, e);
         }
@@ -521,6 +522,7 @@ namespace ASM970.control.GUI.LPanel
             // Loads the home unit's recorders. Like cameras, -1 means the request failed, and an
             // empty list adds nothing.
             int result = setRecorderTable(sHomeUnitID,strHomeUnitName);
+            setBackupRecorderTable(sHomeUnitID, strHomeUnitName);
             if (result != -1)
             {
                 if (RecorderDataTable.Rows.Count > 0)
@@ -978,6 +980,7 @@ namespace ASM970.control.GUI.LPanel
                         }
                     }
                     int recResult = setRecorderTable(unit.UnitID, unit.UnitName);
+                    setBackupRecorderTable(unit.UnitID, unit.UnitName);
                     if (recResult != -1)
                     {
                         if (RecorderDataTable.Rows.Count > 0)
@@ -1613,6 +1616,18 @@ namespace ASM970.control.GUI.LPanel
         }
 
         /// <summary>
+        /// Keeps the clicked camera's keys, in the form that clearCamItemVisibility compares.
+        /// </summary>
+        private void setClickedCamItem(CameraItem cameraItem)
+        {
+            if (cameraItem != null)
+            {
+                c_UnitID = cameraItem.UnitID;
+                c_LeftItem = cameraItem.ItemLeft.Substring(2, 5);
+            }
+        }
+
+        /// <summary>
         /// 左カラムコンポーネントの表示初期化
         /// </summary>
         public void clearCamItemVisibility()
@@ -1620,17 +1635,23 @@ namespace ASM970.control.GUI.LPanel
             short call_cnt = 0;
             // Hides the frame of the camera whose unit text equals c_UnitID and whose ItemLeft
             // characters 2 to 6 (Substring(2, 5)) equal c_LeftItem, then forgets both keys. Does
-            // nothing unless both are set. Every top-level child is cast to CameraUnitGroup, and
-            // an ItemLeft shorter than 7 characters makes Substring throw.
+            // nothing unless both are set. The unit tree holds the cameras in each unit's stkPanel,
+            // the flat list in ItemList itself. An ItemLeft shorter than 7 characters makes
+            // Substring throw.
             if (!String.IsNullOrEmpty(c_UnitID) && !String.IsNullOrEmpty(c_LeftItem))
             {
                 CameraItem cameraItem;
                 CameraGroup cameraGroup;
-                foreach (CameraUnitGroup Unit_Child in ItemList.Children)
+                List<Panel> cameraPanels = ItemList.Children.OfType<CameraUnitGroup>().Select(u => (Panel)u.stkPanel).ToList();
+                if (cameraPanels.Count == 0)
                 {
-                    for (int i = 0; i < Unit_Child.stkPanel.Children.Count; i++)
+                    cameraPanels.Add(ItemList);
+                }
+                foreach (Panel stkPanel in cameraPanels)
+                {
+                    for (int i = 0; i < stkPanel.Children.Count; i++)
                     {
-                        var cameraObj = Unit_Child.stkPanel.Children[i];
+                        var cameraObj = stkPanel.Children[i];
                         if (cameraObj is CameraItem)
                         {
                             cameraItem = cameraObj as CameraItem;
@@ -1938,6 +1959,7 @@ namespace ASM970.control.GUI.LPanel
                     // The home unit's recorders are added first. The other units follow in
                     // ascending ID order.
                     setRecorderGlobalTable(sHomeUnitID, sortedDict[sHomeUnitID]);
+                    setBackupRecorderGlobalTable(sHomeUnitID, sortedDict[sHomeUnitID]);
 
                     foreach (short item in sortedDict.Keys)
                     {
@@ -1947,6 +1969,7 @@ namespace ASM970.control.GUI.LPanel
                         if (item != sHomeUnitID)
                         {
                             setRecorderGlobalTable(item, sortedDict[item]);
+                            setBackupRecorderGlobalTable(item, sortedDict[item]);
                         }
                     }
                     if (cameraDataTable.Rows.Count > 0)
@@ -2102,6 +2125,7 @@ namespace ASM970.control.GUI.LPanel
         /// <param name="e">イベント</param>
         private void lCam_Clicked(object sender, RoutedEventArgs e)
         {
+            setClickedCamItem(sender as CameraItem);
             if (onClickCameraButton != null)
                 onClickCameraButton(sender, e);
         }
