@@ -993,9 +993,6 @@ namespace ASM970.control.GUI.LPanel
 								m.M_Title = "HOME_MONITOR_" + HomeCountVal.ToString();
 								outputMonitorInfoAr.Add(m);
 							}
-							// continue skips m_count++, so the next title is compared with the
-							// same home group.
-							continue;
 						}
 						else
 						{
