@@ -2153,7 +2153,7 @@ namespace ASM970.control.GUI.LPanel
         internal void RebulidGlobal(int iCameraTreeType)
         {
             // Rebuilds the flat layout from the tables already loaded. Every value other than
-            // TYPE_1 gives groups, and the grouped order keeps the sort the view already has.
+            // TYPE_1 gives groups, sorted inside each group as setXMLGlobal sorts them.
             AllItemRemove();
             if (iCameraTreeType == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)
             {
@@ -2175,6 +2175,7 @@ namespace ASM970.control.GUI.LPanel
                     lstCameraGroupID.Remove(-1);
                     lstCameraGroupID.Add(-1);
                 }
+                cameraDataTable.DefaultView.Sort = (iCameraTreeType == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_2) ? "CamGroupID ASC,Title ASC" : "CamGroupID ASC,LogicalID ASC";
                 AddCameraGroup(lstCameraGroupID, cameraDataTable);
             }
             AddRecorderItem(RecorderDataTable.DefaultView);
