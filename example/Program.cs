@@ -33,10 +33,20 @@ namespace Example
             panel.onNotifyLogMessage += (s, e) => Console.WriteLine(e.Level + " " + e.Message);
             panel.onXmlAnalzeException += (s, e) => Console.WriteLine(e.Message);
             panel.MapChange += (s, e) => Console.WriteLine("MapChange: unit " + e.Message);
-            panel.onMonitorLock += (s, e) => Console.WriteLine("Lock: monitor " + ((MonitorItem)s).LogicalID);
-            panel.onMonitorRelease += (s, e) => Console.WriteLine("Release: monitor " + ((MonitorItem)s).LogicalID);
+            // The host locks and releases a monitor; a locked item's double-click raises onMonitorRelease.
+            panel.onMonitorLock += (s, e) =>
+            {
+                ((MonitorItem)s).IsLocked = true;
+                Console.WriteLine("Lock: monitor " + ((MonitorItem)s).LogicalID);
+            };
+            panel.onMonitorRelease += (s, e) =>
+            {
+                ((MonitorItem)s).IsLocked = false;
+                Console.WriteLine("Release: monitor " + ((MonitorItem)s).LogicalID);
+            };
             panel.onSeparateChange += (s, e) => Console.WriteLine("Split: " + ((MonitorStyleWindow)s).MonitorNumber);
-            panel.onUnitTitleClicked += (s, e) => Console.WriteLine("Unit: " + ((CameraUnitGroup)s).UnitID);
+            // The area list follows the unit shown, and MapChange is raised.
+            panel.onUnitTitleClicked += (s, e) => panel.AreaReBuildItem(((CameraUnitGroup)s).UnitID);
 
             panel.onAreaSelect += (s, e) =>
             {
