@@ -753,8 +753,8 @@ namespace ASM970.control.GUI.LPanel
         {
             // Appends one unit's recorders to RecorderDataTable without clearing it, so
             // setXMLGlobal can gather every unit. Rows are built in a schema-only Clone and then
-            // copied with ImportRow, which needs the same columns. A failed request adds nothing
-            // and is not reported.
+            // copied in logical ID order with ImportRow, which needs the same columns. A failed
+            // request adds nothing and is not reported.
             ResultDat resXML = XML_INFO.getStructureList((int)eDATE_KIND.RECORDER, 0, unitID);
             DataTable TempRecordertable = RecorderDataTable.Clone();//レコーダのテーブルの複製　行数0
 
@@ -805,9 +805,9 @@ namespace ASM970.control.GUI.LPanel
 
                 TempRecordertable.DefaultView.Sort = "LogicalID ASC";
 
-                foreach (DataRow dr in TempRecordertable.Rows )
+                foreach (DataRowView dr in TempRecordertable.DefaultView)
                 {
-                    this.RecorderDataTable.ImportRow(dr);//テーブルのデータをコピー
+                    this.RecorderDataTable.ImportRow(dr.Row);//テーブルのデータをコピー
                 }
 
             }//if Err
@@ -871,9 +871,9 @@ namespace ASM970.control.GUI.LPanel
 
                 TempRecordertable.DefaultView.Sort = "LogicalID ASC";
 
-                foreach (DataRow dr in TempRecordertable.Rows)
+                foreach (DataRowView dr in TempRecordertable.DefaultView)
                 {
-                    this.BackupRecorderDataTable.ImportRow(dr);
+                    this.BackupRecorderDataTable.ImportRow(dr.Row);
                 }
 
             }//if Err
@@ -1273,8 +1273,9 @@ namespace ASM970.control.GUI.LPanel
                 }
                 else if (Now_Select_Type == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)//レコーダ選択中
                 {
-                    // Selecting the recorder that is already framed changes nothing.
-                    if (Now_Sel_LogicID == recorder_id)
+                    // Selecting the recorder that is already framed changes nothing. In the flat
+                    // list the same number can belong to another unit, so the unit must match too.
+                    if (Now_Sel_LogicID == recorder_id && Now_Sel_UnitID == Rec_unit_id)
                     {
                         return;
                     }
@@ -1592,7 +1593,7 @@ namespace ASM970.control.GUI.LPanel
 
                         if (Now_Select_Type == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)//レコーダ選択中
                         {
-                            if (Recorder_Select_Item.DvrID == Now_Sel_LogicID)
+                            if ((Recorder_Select_Item.DvrID == Now_Sel_LogicID) && (Recorder_Select_Item.UnitID == Now_Sel_UnitID))
                             {
                                 Recorder_Select_Item.FrameBorder.Visibility = Visibility.Hidden;
                                 call_cnt++;
@@ -1628,6 +1629,19 @@ namespace ASM970.control.GUI.LPanel
         }
 
         /// <summary>
+        /// Forgets the selection when the hidden camera is the framed one, so that selecting it
+        /// again frames it instead of returning early.
+        /// </summary>
+        private void forgetCamSelection(CameraItem cameraItem)
+        {
+            if (Now_Select_Type == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_0 && cameraItem.CameraLID == Now_Sel_LogicID)
+            {
+                Now_Sel_LogicID = -1;
+                Now_Select_Type = -1;
+            }
+        }
+
+        /// <summary>
         /// 左カラムコンポーネントの表示初期化
         /// </summary>
         public void clearCamItemVisibility()
@@ -1659,6 +1673,7 @@ namespace ASM970.control.GUI.LPanel
                             {
                                 cameraItem.FrameBorder.Visibility = Visibility.Hidden;
                                 call_cnt++;
+                                forgetCamSelection(cameraItem);
                                 // The break leaves only this loop. call_cnt then ends the walk
                                 // over units.
                                 break;
@@ -1678,6 +1693,7 @@ namespace ASM970.control.GUI.LPanel
                                     {
                                         cameraItem.FrameBorder.Visibility = Visibility.Hidden;
                                         call_cnt++;
+                                        forgetCamSelection(cameraItem);
                                         // Ends the scan of this group only.
                                         break;
                                     }
@@ -1863,6 +1879,9 @@ namespace ASM970.control.GUI.LPanel
             }
             if (Unit_grp != null)
             {
+                // The previous selection refers to controls that RemoveItem is about to drop.
+                Now_Sel_LogicID = -1;
+                Now_Select_Type = -1;
                 Unit_grp.RemoveItem();
                 // TYPE_1 gives the flat list, and every other value gives groups. Only TYPE_0 and
                 // TYPE_2 set a sort; any other value keeps whatever sort the view already has.
@@ -1919,8 +1938,11 @@ namespace ASM970.control.GUI.LPanel
         {
             // Builds the flat layout directly in ItemList, without unit headers: cameras of every
             // unit, grouped or flat, followed by the recorders of every unit. A failed unit list
-            // leaves the panel empty without a report. The selection state is not reset here.
+            // leaves the panel empty without a report.
             _iCameraTreeType = iCameraTreeType;
+            // The previous selection refers to controls that AllItemRemove is about to drop.
+            Now_Sel_LogicID = -1;
+            Now_Select_Type = -1;
             AllItemRemove();
 
             if (cameraDataTable.Rows.Count > 0)
@@ -2154,6 +2176,8 @@ namespace ASM970.control.GUI.LPanel
         {
             // Rebuilds the flat layout from the tables already loaded. Every value other than
             // TYPE_1 gives groups, sorted inside each group as setXMLGlobal sorts them.
+            Now_Sel_LogicID = -1;
+            Now_Select_Type = -1;
             AllItemRemove();
             if (iCameraTreeType == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)
             {
