@@ -212,6 +212,7 @@ namespace ASM970.control.GUI.LPanel
 						}
 					}
 				}//全体ForEach文
+				Array.Resize(ref ci_ar, count);
 
 				if (count != 0)
 				{
@@ -334,6 +335,7 @@ namespace ASM970.control.GUI.LPanel
 							}
 						}
 					}//全体ForEach文
+					Array.Resize(ref ci_ar, count);
 
 					if (count != 0)
 					{
@@ -505,7 +507,6 @@ namespace ASM970.control.GUI.LPanel
 			int other_count = 0;
 			int gxd_count = 0;
 			int m_count = 0;
-			int item_count = 0;
 			// The keys are rebuilt from Monitor elements. This needs the dictionary created by
 			// analyzeXMLFromFourCtrlInfo, which setXML always runs first for tree type 0.
 			this.HomeMonitorID.Clear();
@@ -652,6 +653,8 @@ namespace ASM970.control.GUI.LPanel
 						}
 					}
 				}//全体ForEach文
+				// Monitors skipped by the catch leave empty slots at the end; they are dropped.
+				Array.Resize(ref mi_ar, count);
 				if (count != 0)
 				{
 					// Only numeric titles are sorted; the blank group keeps document order.
@@ -689,20 +692,19 @@ namespace ASM970.control.GUI.LPanel
 						if (mi_ar[0].M_LogicalID == ((MonitorItem)W_MonGrp_H[monGrpIndex].stkPanel.Children[0]).LogicalID)
 						{
 							// A title whose first monitor equals the first item of the chosen home
-							// group becomes that home group. Its monitors go into placeholder
-							// number item_count. item_count counts matched titles, not
-							// monGrpIndex, and it works only while the placeholders are still the
-							// first children.
+							// group becomes that home group. Its monitors go into the placeholder of
+							// the same controller, number monGrpIndex, which works only while the
+							// placeholders are still the first children.
 							foreach (MonitorItemInfo m in mi_ar)
 							{
 
-								int item_count_Val = item_count + 1;
+								int item_count_Val = monGrpIndex + 1;
 								m.M_Title = "HOME_MONITOR_" + item_count_Val.ToString();
 
-								((MonitorGroup)ItemList.Children[item_count]).addItem(m.M_Chnl, m.M_LogicalID, m.M_Title, m.M_Model, Visibility.Visible);
+								((MonitorGroup)ItemList.Children[monGrpIndex]).addItem(m.M_Chnl, m.M_LogicalID, m.M_Title, m.M_Model, Visibility.Visible);
 
 								// The Monitor channel is stored minus one, so Chnl 3 in the first
-								// matched group gives key "2_1". This is the same form
+								// controller's group gives key "2_1". This is the same form
 								// analyzeXMLFromFourCtrlInfo builds from the raw ClientMon Chnl,
 								// and the one SearchHomeMonitorId looks up.
 								int monValue = Int32.Parse(m.M_Chnl) - 1;
@@ -710,8 +712,7 @@ namespace ASM970.control.GUI.LPanel
 							}
 							// From here W_MonGrp_H refers to the displayed group, so later lookups
 							// see the items that are on screen.
-							this.W_MonGrp_H[monGrpIndex] = (MonitorGroup)ItemList.Children[item_count];
-							item_count++;
+							this.W_MonGrp_H[monGrpIndex] = (MonitorGroup)ItemList.Children[monGrpIndex];
 						}
 						else
 						{
@@ -742,12 +743,12 @@ namespace ASM970.control.GUI.LPanel
 									foreach (MonitorItemInfo m in mi_ar)
 									{
 										mg.addItem(m.M_Chnl, m.M_LogicalID, m.M_Title, m.M_Model, Visibility.Visible);
+										gxd_count++;
 										m_count++;
 									}
 									ItemList.Children.Add(mg);
 									W_MonGrp_O[other_count] = mg;
 									other_count++;
-									gxd_count++;
 								}
 							}
 							else
@@ -972,6 +973,7 @@ namespace ASM970.control.GUI.LPanel
 						}
 					}
 				}//全体ForEach文
+				Array.Resize(ref mi_ar, count);
 				if (count != 0)
 				{
 					if (title_t != "No NAME" && !title_t.Equals(Properties.Resources.msg1203))
@@ -1139,8 +1141,8 @@ namespace ASM970.control.GUI.LPanel
 					string monitorTitle = mtlPanel.monitorTitle;
 					string monitorDevType = mtlPanel.strDevType;
 
-					// Any device type without "ASM970" is treated as GXD.
-					if (monitorDevType.Contains(OWN_MONITOR))
+					// Any device type without "ASM970", or none, is treated as GXD.
+					if (monitorDevType != null && monitorDevType.Contains(OWN_MONITOR))
 					{
 						window.SelectMonitorID(MonDevice.ASM);
 						window.label1.Text = Properties.Resources.msg1214 + OWN_MONITOR + Properties.Resources.msg1215 + monitorTitle + Properties.Resources.msg1216;
