@@ -50,6 +50,11 @@ namespace ASM970.control.GUI.LPanel
         private MonDevice DeviceID;
         private string btnName;
         /// <summary>
+        /// Set once the close has started, so that a later Escape or loss of activation does not
+        /// run the close again.
+        /// </summary>
+        private bool isClosing = false;
+        /// <summary>
         /// 已选择按键的名称
         /// </summary>
         public string BtnName
@@ -423,6 +428,11 @@ namespace ASM970.control.GUI.LPanel
         /// </summary>
         private void closeMonitorStyleWindow(object sender, EventArgs e)
         {
+            if (isClosing)
+            {
+                return;
+            }
+            isClosing = true;
             //按键元素消失后，关闭画面
             BtnVisibleChange(MonDevice.ASM, Visibility.Hidden);
             BtnVisibleChange(MonDevice.GXD, Visibility.Hidden);
