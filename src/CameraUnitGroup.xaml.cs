@@ -67,7 +67,7 @@ namespace ASM970.control.GUI.LPanel
         /// Every group shares CameraDataTable's DefaultView by changing its RowFilter. The filter
         /// is cleared after each group. ID -1 stands for cameras without a group.
         /// </summary>
-        internal void addGroup(List<int> CamGroupIDList, DataTable CameraDataTable, string garsaVikSetup)
+        internal void addGroup(List<int> CamGroupIDList, DataTable CameraDataTable, string iPROSetup)
         {
             var dv = CameraDataTable.DefaultView;
             foreach (var icam_grp_id in CamGroupIDList)
@@ -93,7 +93,7 @@ namespace ASM970.control.GUI.LPanel
 
                         var pv_cam = new CameraItem();
 
-                        pv_cam.SetupItem(dv[i].Row, 0, garsaVikSetup);
+                        pv_cam.SetupItem(dv[i].Row, 0, iPROSetup);
                         pv_cam.Clicked += lCam_Clicked;
                         cam_grp.stkPanel.Children.Add(pv_cam);
                         // The toggle button is made visible only once the group has at least one
@@ -130,7 +130,7 @@ namespace ASM970.control.GUI.LPanel
 
                         var pv_cam = new CameraItem();
                         
-                        pv_cam.SetupItem(dv[i].Row, 0, garsaVikSetup);
+                        pv_cam.SetupItem(dv[i].Row, 0, iPROSetup);
                         pv_cam.Clicked += lCam_Clicked;
                         cam_grp.stkPanel.Children.Add(pv_cam);
                         cam_grp.togBut.Visibility = Visibility.Visible;
@@ -158,7 +158,7 @@ namespace ASM970.control.GUI.LPanel
         /// <summary>
         /// Adds cameras directly under the unit, without group headers, capped at 2048.
         /// </summary>
-        internal void addItem(DataTable cameraDataTable, string garsaVikSetup)
+        internal void addItem(DataTable cameraDataTable, string iPROSetup)
         {
             int iindex = 0;
             foreach (DataRow dtrow in cameraDataTable.Rows)
@@ -168,7 +168,7 @@ namespace ASM970.control.GUI.LPanel
 
                 var pv_cam = new CameraItem();
 
-                pv_cam.SetupItem(dtrow, 0, garsaVikSetup);
+                pv_cam.SetupItem(dtrow, 0, iPROSetup);
                 pv_cam.Clicked += lCam_Clicked;
                 stkPanel.Children.Add(pv_cam);
                 pv_cam = null;
@@ -188,7 +188,7 @@ namespace ASM970.control.GUI.LPanel
         /// <summary>
         /// Recorders are capped at 64 per unit. tType 1 names each one by LogicalID and title only.
         /// </summary>
-        internal void addRecorder(DataTable RecorderDataTable, string garsaVikSetup)
+        internal void addRecorder(DataTable RecorderDataTable, string iPROSetup)
         {
             int iindex = 0;
             foreach (DataRow dtrow in RecorderDataTable.Rows)
@@ -198,7 +198,7 @@ namespace ASM970.control.GUI.LPanel
 
                 var prrc_rc = new RecorderItem();
                 prrc_rc.onItemClicked += rec_grp_onItemClicked;
-                prrc_rc.SetupItem(dtrow, 1, garsaVikSetup, hs_dvrImgPath);
+                prrc_rc.SetupItem(dtrow, 1, iPROSetup, hs_dvrImgPath);
                 stkPanel.Children.Add(prrc_rc);
 
                 prrc_rc = null;

@@ -41,7 +41,7 @@ namespace ASM970.control.GUI.LPanel
         public String Username, Password;
         public Int32 SWType;
        
-        private String _garsaVikSetup;
+        private String _iPROSetup;
 
         ASM970.Lib.ResolveHost.ClsResolveHostName libResolveHost = new ClsResolveHostName(); 
 
@@ -62,9 +62,9 @@ namespace ASM970.control.GUI.LPanel
         /// "WV-ASR500". Null, empty and any other value disable it. Model must be set before this
         /// property, which is why SetupItem assigns Model first.
         /// </summary>
-        public String garsaVikSetup
+        public String iPROSetup
         {
-            get { return _garsaVikSetup; }
+            get { return _iPROSetup; }
             set
             {
                 if (String.IsNullOrEmpty(value))
@@ -89,7 +89,7 @@ namespace ASM970.control.GUI.LPanel
                         opeWindow.IsEnabled = false;
                     }
                 }
-                _garsaVikSetup = value;
+                _iPROSetup = value;
             }
         }
         private void btnTitlePanel_Click(object sender, RoutedEventArgs e)
@@ -192,7 +192,7 @@ namespace ASM970.control.GUI.LPanel
         /// The casts need exact column types: UnitID Int16; LogicalID, Port and SWType Int32.
         /// DBNull or another type throws. HlsStatus must parse as an int.
         /// </summary>
-        public void SetupItem(DataRow dtrow, int tType, string strGARSAVIKSetup, Hashtable hs_dvrImgPath)
+        public void SetupItem(DataRow dtrow, int tType, string strIPROSetup, Hashtable hs_dvrImgPath)
         {
             Int16 id = (Int16)dtrow["UnitID"];
             Int32 lid = (Int32)dtrow["LogicalID"];
@@ -254,7 +254,7 @@ namespace ASM970.control.GUI.LPanel
 
             SWType = (Int32)dtrow["SWType"];
             // Must come after Model is set, because the setter reads Model.
-            garsaVikSetup = strGARSAVIKSetup;
+            iPROSetup = strIPROSetup;
 
             // With no matching key, the icon stays collapsed.
             foreach (var imgpath in hs_dvrImgPath.Keys)
