@@ -91,15 +91,15 @@ namespace ASM970.control.GUI.LPanel
                         if (iindex >= MAX_CAM_NUM)
                             break;
 
-                        var pv_cam = new CameraItem();
+                        var cam_itm = new CameraItem();
 
-                        pv_cam.SetupItem(dv[i].Row, 0, iPROSetup);
-                        pv_cam.Clicked += lCam_Clicked;
-                        cam_grp.stkPanel.Children.Add(pv_cam);
+                        cam_itm.SetupItem(dv[i].Row, 0, iPROSetup);
+                        cam_itm.Clicked += lCam_Clicked;
+                        cam_grp.stkPanel.Children.Add(cam_itm);
                         // The toggle button is made visible only once the group has at least one
                         // camera.
                         cam_grp.togBut.Visibility = Visibility.Visible;
-                        pv_cam = null;
+                        cam_itm = null;
 
                         iindex++;
                     }
@@ -128,13 +128,13 @@ namespace ASM970.control.GUI.LPanel
                         if (iindex >= MAX_CAM_NUM)
                             break;
 
-                        var pv_cam = new CameraItem();
+                        var cam_itm = new CameraItem();
                         
-                        pv_cam.SetupItem(dv[i].Row, 0, iPROSetup);
-                        pv_cam.Clicked += lCam_Clicked;
-                        cam_grp.stkPanel.Children.Add(pv_cam);
+                        cam_itm.SetupItem(dv[i].Row, 0, iPROSetup);
+                        cam_itm.Clicked += lCam_Clicked;
+                        cam_grp.stkPanel.Children.Add(cam_itm);
                         cam_grp.togBut.Visibility = Visibility.Visible;
-                        pv_cam = null;
+                        cam_itm = null;
 
                         iindex++;
                     }
@@ -166,12 +166,12 @@ namespace ASM970.control.GUI.LPanel
                 if (iindex >= MAX_CAM_NUM)
                     break;
 
-                var pv_cam = new CameraItem();
+                var cam_itm = new CameraItem();
 
-                pv_cam.SetupItem(dtrow, 0, iPROSetup);
-                pv_cam.Clicked += lCam_Clicked;
-                stkPanel.Children.Add(pv_cam);
-                pv_cam = null;
+                cam_itm.SetupItem(dtrow, 0, iPROSetup);
+                cam_itm.Clicked += lCam_Clicked;
+                stkPanel.Children.Add(cam_itm);
+                cam_itm = null;
 
                 iindex++;
             }
@@ -196,12 +196,12 @@ namespace ASM970.control.GUI.LPanel
                 if (iindex >= MAX_CAM_RECORDER_NUM)
                     break;
 
-                var prrc_rc = new RecorderItem();
-                prrc_rc.onItemClicked += rec_grp_onItemClicked;
-                prrc_rc.SetupItem(dtrow, 1, iPROSetup, hs_dvrImgPath);
-                stkPanel.Children.Add(prrc_rc);
+                var rec = new RecorderItem();
+                rec.onItemClicked += rec_grp_onItemClicked;
+                rec.SetupItem(dtrow, 1, iPROSetup, hs_dvrImgPath);
+                stkPanel.Children.Add(rec);
 
-                prrc_rc = null;
+                rec = null;
 
                 iindex++;
             }

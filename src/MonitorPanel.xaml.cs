@@ -621,11 +621,11 @@ namespace ASM970.control.GUI.LPanel
 						// catch.
 						if (title_t != "No NAME" && !title_t.Equals(Properties.Resources.msg1203))// 数値入りタイトル
 						{
-							string monNumVal = (string)xge_n.Attribute("Title");
-							monNumVal = monNumVal.Trim();
-							if (!string.IsNullOrEmpty(monNumVal))
+							string titleVal = (string)xge_n.Attribute("Title");
+							titleVal = titleVal.Trim();
+							if (!string.IsNullOrEmpty(titleVal))
 							{
-								mi_ar[count].M_Title = title_t + "_" + monNumVal;
+								mi_ar[count].M_Title = title_t + "_" + titleVal;
 							}
 							else if (!string.IsNullOrEmpty(mi_ar[count].M_Model))
 							{
@@ -698,8 +698,8 @@ namespace ASM970.control.GUI.LPanel
 							foreach (MonitorItemInfo m in mi_ar)
 							{
 
-								int item_count_Val = monGrpIndex + 1;
-								m.M_Title = "HOME_MONITOR_" + item_count_Val.ToString();
+								int HomeCountVal = monGrpIndex + 1;
+								m.M_Title = "HOME_MONITOR_" + HomeCountVal.ToString();
 
 								((MonitorGroup)ItemList.Children[monGrpIndex]).addItem(m.M_Chnl, m.M_LogicalID, m.M_Title, m.M_Model, Visibility.Visible);
 
@@ -708,7 +708,7 @@ namespace ASM970.control.GUI.LPanel
 								// analyzeXMLFromFourCtrlInfo builds from the raw ClientMon Chnl,
 								// and the one SearchHomeMonitorId looks up.
 								int monValue = Int32.Parse(m.M_Chnl) - 1;
-								this.HomeMonitorID[monValue.ToString() + "_" + item_count_Val.ToString()] = short.Parse(m.M_LogicalID);
+								this.HomeMonitorID[monValue.ToString() + "_" + HomeCountVal.ToString()] = short.Parse(m.M_LogicalID);
 							}
 							// From here W_MonGrp_H refers to the displayed group, so later lookups
 							// see the items that are on screen.
@@ -943,11 +943,11 @@ namespace ASM970.control.GUI.LPanel
 
 						if (title_t != "No NAME" && !title_t.Equals(Properties.Resources.msg1203))// 数値入りタイトル
 						{
-							string monNumVal = (string)xge_n.Attribute("Title");
-							monNumVal = monNumVal.Trim();
-							if (!string.IsNullOrEmpty(monNumVal))
+							string titleVal = (string)xge_n.Attribute("Title");
+							titleVal = titleVal.Trim();
+							if (!string.IsNullOrEmpty(titleVal))
 							{
-								mi_ar[count].M_Title = title_t + "_" + monNumVal;
+								mi_ar[count].M_Title = title_t + "_" + titleVal;
 							}
 							else if (!string.IsNullOrEmpty(mi_ar[count].M_Model))
 							{

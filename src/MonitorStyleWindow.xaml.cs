@@ -114,7 +114,7 @@ namespace ASM970.control.GUI.LPanel
                                      button21, button22, button23, button24,
                                      button25
                                  };
-            Button[] BtnASMArray_4 ={  
+            Button[] BtnGXDArray_1 ={  
                                      button26, button27, button28
                                  };
             Button[] BtnASMArray_1_hash ={ 
@@ -129,9 +129,9 @@ namespace ASM970.control.GUI.LPanel
             // The counter is a short so the stored values unbox as Int16. button1 maps to 0 and
             // button16 maps to 15.
             short count = 0;
-            foreach (var btnName in BtnASMArray_1_hash)
+            foreach (var btn in BtnASMArray_1_hash)
             {
-                monNumListASM_1.Add(btnName.Name.ToString(), count);
+                monNumListASM_1.Add(btn.Name, count);
                 count++;
             }
 
@@ -143,9 +143,9 @@ namespace ASM970.control.GUI.LPanel
             // they leave MonitorStyle at 0.
             monNumListASM_4 = new Hashtable();
             count = 0;
-            foreach (var btnName in BtnASMArray_4_hash)
+            foreach (var btn in BtnASMArray_4_hash)
             {
-                monNumListASM_4.Add(btnName.Name.ToString(), count);
+                monNumListASM_4.Add(btn.Name, count);
                 count++;
             }
             #endregion
@@ -155,8 +155,8 @@ namespace ASM970.control.GUI.LPanel
             BtnASMArray = BtnASMArray_1;
 
             //GXD - 画面显示窗末端元素数组
-            BtnGXDArray = new Button[BtnASMArray_4.Length];
-            BtnGXDArray = BtnASMArray_4;
+            BtnGXDArray = new Button[BtnGXDArray_1.Length];
+            BtnGXDArray = BtnGXDArray_1;
 
             //初始化前件控件为隐藏状态
             BtnVisibleChange(MonDevice.ASM, Visibility.Hidden);
@@ -290,31 +290,31 @@ namespace ASM970.control.GUI.LPanel
             Duration duration;
             duration = new Duration(TimeSpan.FromMilliseconds(animationTime));
 
-            double ddd_height = 0;
-            double ddd_width = 0;
+            double fullHeight = 0;
+            double fullWidth = 0;
 
             // Any value other than GXD takes the ASM970 sizes.
             if (this.DeviceID == MonDevice.GXD)
             {
-                ddd_height = GXD_HEIGHT;
-                ddd_width = GXD_WIDTH;
+                fullHeight = GXD_HEIGHT;
+                fullWidth = GXD_WIDTH;
             }
             else
             {
-                ddd_height = ASM970_HEIGHT;
-                ddd_width = ASM970_WIDTH;
+                fullHeight = ASM970_HEIGHT;
+                fullWidth = ASM970_WIDTH;
             }
 
             // Shrinks from the full target size, not the current size. For example, ASM970 goes
             // from 640×420 to 0×0 in 150 ms.
-            DoubleAnimation doubleanimation = new DoubleAnimation(ddd_height, 0, duration);
+            DoubleAnimation doubleanimation = new DoubleAnimation(fullHeight, 0, duration);
             Storyboard.SetTargetProperty(doubleanimation, new PropertyPath(Window.HeightProperty));
             // Window.HeightProperty is the FrameworkElement property, so this sizes MainGrid. The
             // window follows it through the SizeToContent setting made in window_Loaded.
             Storyboard.SetTarget(doubleanimation, this.MainGrid);
             s1.Children.Add(doubleanimation);
 
-            DoubleAnimation doubleanimation2 = new DoubleAnimation(ddd_width, 0, duration);
+            DoubleAnimation doubleanimation2 = new DoubleAnimation(fullWidth, 0, duration);
             Storyboard.SetTargetProperty(doubleanimation2, new PropertyPath(Window.WidthProperty));
             Storyboard.SetTarget(doubleanimation2, this.MainGrid);
             s1.Children.Add(doubleanimation2);
@@ -348,26 +348,26 @@ namespace ASM970.control.GUI.LPanel
 
             Duration duration = new Duration(TimeSpan.FromMilliseconds(animationTime));
 
-            double ddd_height = 0;
-            double ddd_width = 0;
+            double fullHeight = 0;
+            double fullWidth = 0;
 
             if (this.DeviceID == MonDevice.GXD)
             {
-                ddd_height = GXD_HEIGHT;
-                ddd_width = GXD_WIDTH;
+                fullHeight = GXD_HEIGHT;
+                fullWidth = GXD_WIDTH;
             }
             else
             {
-                ddd_height = ASM970_HEIGHT;
-                ddd_width = ASM970_WIDTH;
+                fullHeight = ASM970_HEIGHT;
+                fullWidth = ASM970_WIDTH;
             }
 
-            DoubleAnimation doubleanimation = new DoubleAnimation(0, ddd_height, duration);
+            DoubleAnimation doubleanimation = new DoubleAnimation(0, fullHeight, duration);
             Storyboard.SetTargetProperty(doubleanimation, new PropertyPath(Window.HeightProperty));
             Storyboard.SetTarget(doubleanimation, this.MainGrid);
             s1.Children.Add(doubleanimation);
 
-            DoubleAnimation doubleanimation2 = new DoubleAnimation(0, ddd_width, duration);
+            DoubleAnimation doubleanimation2 = new DoubleAnimation(0, fullWidth, duration);
             Storyboard.SetTargetProperty(doubleanimation2, new PropertyPath(Window.WidthProperty));
             Storyboard.SetTarget(doubleanimation2, this.MainGrid);
             s1.Children.Add(doubleanimation2);

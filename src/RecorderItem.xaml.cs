@@ -203,19 +203,19 @@ namespace ASM970.control.GUI.LPanel
 
             if (tType == 0)
             {
-                var bv_title = dtrow["Title"].ToString().Trim();
+                var rec_title = dtrow["Title"].ToString().Trim();
                 var unit_name= dtrow["UnitName"].ToString().Trim();
                 //UnitID_STITCH名_LogicalID_録画装置名
-                if (!String.IsNullOrEmpty(bv_title))
+                if (!String.IsNullOrEmpty(rec_title))
                 {
-                    this.Title = bv_title;
+                    this.Title = rec_title;
                     if (!String.IsNullOrEmpty(unit_name))
                     {
-                        RecName = id.ToString() + "_" + unit_name + "_" + lid.ToString() + "_" + bv_title;
+                        RecName = id.ToString() + "_" + unit_name + "_" + lid.ToString() + "_" + rec_title;
                     }
                     else
                     {
-                        RecName = id.ToString() + "_" + lid.ToString() + "_" + bv_title;
+                        RecName = id.ToString() + "_" + lid.ToString() + "_" + rec_title;
                     }
                 }
                 else
@@ -232,12 +232,12 @@ namespace ASM970.control.GUI.LPanel
             }
             else
             {
-                var bv_title = dtrow["Title"].ToString().Trim();
+                var rec_title = dtrow["Title"].ToString().Trim();
                 //LogicalID_録画装置名
-                if (!String.IsNullOrEmpty(bv_title))
+                if (!String.IsNullOrEmpty(rec_title))
                 {
-                    RecName = lid.ToString() + "_" + bv_title;
-                    Title = bv_title;
+                    RecName = lid.ToString() + "_" + rec_title;
+                    Title = rec_title;
                 }
                 else
                 {
@@ -324,34 +324,34 @@ namespace ASM970.control.GUI.LPanel
                         // skips that node.
                         var red_st = (int)node.Attribute("RedundantStatus");
 
-                        var iclang1 = (String)node.Attribute("MainIPA");
-                        var iclang1port = (String)node.Attribute("MainPort");
+                        var mainIPA = (String)node.Attribute("MainIPA");
+                        var mainPort = (String)node.Attribute("MainPort");
 
-                        var iclang2 = (String)node.Attribute("BackupIPA");
-                        if (String.IsNullOrEmpty(iclang2))
+                        var backupIPA = (String)node.Attribute("BackupIPA");
+                        if (String.IsNullOrEmpty(backupIPA))
                         {
-                            iclang2 = "0.0.0.0";
+                            backupIPA = "0.0.0.0";
                         }
-                        var iclang2port = (String)node.Attribute("BackupPort");
-                        if (String.IsNullOrEmpty(iclang2port))
+                        var backupPort = (String)node.Attribute("BackupPort");
+                        if (String.IsNullOrEmpty(backupPort))
                         {
-                            iclang2port = "80";
+                            backupPort = "80";
                         }
 
                         // Only the first MainRecorder whose MainIPA equals this recorder's IPA is
                         // used. Status 0 selects the main address; any other value selects the
                         // backup.
-                        if (!String.IsNullOrEmpty(IPA) && IPA.CompareTo(iclang1) == 0)
+                        if (!String.IsNullOrEmpty(IPA) && IPA.CompareTo(mainIPA) == 0)
                         {
                             if(red_st==0)
                             {
-                                argLatestIPA = iclang1;
-                                argLatestPort = iclang1port;
+                                argLatestIPA = mainIPA;
+                                argLatestPort = mainPort;
                             }
                             else
                             {
-                                argLatestIPA = iclang2;
-                                argLatestPort = iclang2port;
+                                argLatestIPA = backupIPA;
+                                argLatestPort = backupPort;
                             }
                             break;
                         }

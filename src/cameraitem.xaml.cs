@@ -257,16 +257,16 @@ namespace ASM970.control.GUI.LPanel
                 
                 // The file path is CacheFilePath + "cache\\" + UnitID + "_latestrecorder.xml", so
                 // unit 3 reads "3_latestrecorder.xml".
-                string latestRecorderFname = this.readLatestRecorderFile(ServerInfo.CacheFilePath + "cache\\", UnitID + "_latestrecorder.xml");
+                string latestRecorderXml = this.readLatestRecorderFile(ServerInfo.CacheFilePath + "cache\\", UnitID + "_latestrecorder.xml");
 
                 // These start as the configured address and port, and are replaced only when the
                 // cache file names this camera's address.
                 string recLatestIPA = IPA;
                 string recLatestPort = Port.ToString();
 
-                if (!string.IsNullOrEmpty(latestRecorderFname))
+                if (!string.IsNullOrEmpty(latestRecorderXml))
                 {
-                    this.checkLatestRecorderIPA(latestRecorderFname, ref recLatestIPA, ref recLatestPort);
+                    this.checkLatestRecorderIPA(latestRecorderXml, ref recLatestIPA, ref recLatestPort);
                 }
                 
                 string resolvedIPA = "";
