@@ -1076,7 +1076,7 @@ namespace ASM970.control.GUI.LPanel
                                 // with a recorder as the previous selection, means the new camera
                                 // is already framed and only the old recorder is left to hide, so
                                 // the remaining camera groups are skipped.
-                                if (Now_Select_Type == 1)//レコーダ選択中
+                                if (Now_Select_Type == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)//レコーダ選択中
                                 {
                                     if(call_cnt == 1)
                                         continue;
@@ -1119,7 +1119,7 @@ namespace ASM970.control.GUI.LPanel
                             }
                             else if (Unit_Child.stkPanel.Children[i2] is CameraItem)
                             {
-                                if (Now_Select_Type == 1)//レコーダ選択中
+                                if (Now_Select_Type == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)//レコーダ選択中
                                 {
                                         if(call_cnt == 1)
                                                continue;
@@ -1170,7 +1170,7 @@ namespace ASM970.control.GUI.LPanel
                     }
                     else if (ItemList.Children[i] is CameraGroup)
                     {
-                        if (Now_Select_Type == 1)//レコーダ選択中
+                        if (Now_Select_Type == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)//レコーダ選択中
                         {
                             if (call_cnt == 1)
                                 continue;
@@ -1212,7 +1212,7 @@ namespace ASM970.control.GUI.LPanel
                     }
                     else if (ItemList.Children[i] is CameraItem)
                     {
-                        if (Now_Select_Type == 1)//レコーダ選択中
+                        if (Now_Select_Type == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)//レコーダ選択中
                         {
                             if (call_cnt == 1)
                                 continue;
@@ -2160,7 +2160,7 @@ namespace ASM970.control.GUI.LPanel
                 // with each row.
                 RecorderItem rec = new RecorderItem();
                 rec.onItemClicked += new RoutedEventHandler(rec_grp_onItemClicked);
-                rec.SetupItem(RecDV[i].Row, 0, XML_INFO.iPROSetup, hs_dvrImgPath);
+                rec.SetupItem(RecDV[i].Row, (int)RecTitleType.UnitLogical, XML_INFO.iPROSetup, hs_dvrImgPath);
                 ItemList.Children.Add(rec);
                 rec = null;
             }

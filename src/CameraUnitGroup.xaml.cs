@@ -93,7 +93,7 @@ namespace ASM970.control.GUI.LPanel
 
                         var cam_itm = new CameraItem();
 
-                        cam_itm.SetupItem(dv[i].Row, 0, iPROSetup);
+                        cam_itm.SetupItem(dv[i].Row, (int)CamTitleType.UnitLogical, iPROSetup);
                         cam_itm.Clicked += lCam_Clicked;
                         cam_grp.stkPanel.Children.Add(cam_itm);
                         // The toggle button is made visible only once the group has at least one
@@ -130,7 +130,7 @@ namespace ASM970.control.GUI.LPanel
 
                         var cam_itm = new CameraItem();
                         
-                        cam_itm.SetupItem(dv[i].Row, 0, iPROSetup);
+                        cam_itm.SetupItem(dv[i].Row, (int)CamTitleType.UnitLogical, iPROSetup);
                         cam_itm.Clicked += lCam_Clicked;
                         cam_grp.stkPanel.Children.Add(cam_itm);
                         cam_grp.togBut.Visibility = Visibility.Visible;
@@ -168,7 +168,7 @@ namespace ASM970.control.GUI.LPanel
 
                 var cam_itm = new CameraItem();
 
-                cam_itm.SetupItem(dtrow, 0, iPROSetup);
+                cam_itm.SetupItem(dtrow, (int)CamTitleType.UnitLogical, iPROSetup);
                 cam_itm.Clicked += lCam_Clicked;
                 stkPanel.Children.Add(cam_itm);
                 cam_itm = null;
@@ -198,7 +198,7 @@ namespace ASM970.control.GUI.LPanel
 
                 var rec = new RecorderItem();
                 rec.onItemClicked += rec_grp_onItemClicked;
-                rec.SetupItem(dtrow, 1, iPROSetup, hs_dvrImgPath);
+                rec.SetupItem(dtrow, (int)RecTitleType.OnlyLogical, iPROSetup, hs_dvrImgPath);
                 stkPanel.Children.Add(rec);
 
                 rec = null;

@@ -112,7 +112,7 @@ namespace ASM970.control.GUI.LPanel
 			c_xmlDoc = null;
 
 			rd = new ResultDat();
-			rd = XML_INFO.getStructureList(3, 0, (int)XML_INFO.UnitID); 	// Monitor情報取得
+			rd = XML_INFO.getStructureList((int)eDATE_KIND.MONITOR, 0, XML_INFO.UnitID); 	// Monitor情報取得
 			if (rd.ErrorCode == -1) 					 // XMLDataの取得にエラーが出た時
 			{
 				if (onNotifyLogMessage != null)

@@ -201,7 +201,7 @@ namespace ASM970.control.GUI.LPanel
             UnitID = id;
             DvrID = lid;
 
-            if (tType == 0)
+            if (tType == (int)RecTitleType.UnitLogical)
             {
                 var rec_title = dtrow["Title"].ToString().Trim();
                 var unit_name= dtrow["UnitName"].ToString().Trim();

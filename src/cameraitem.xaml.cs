@@ -345,7 +345,7 @@ namespace ASM970.control.GUI.LPanel
             // type throws InvalidCastException out of SetupItem.
             Int16 unit = (Int16)dtrow["UnitID"];
             Int32 lid = (Int32)dtrow["LogicalID"];
-            if (tType == 0)
+            if (tType == (int)CamTitleType.UnitLogical)
             {
                 // With unit 3 and lid 42, this gives "0300042". The other branch gives "0000042".
                 this.ItemLeft = unit.ToString("D2") + lid.ToString("D5");
