@@ -487,9 +487,7 @@ namespace ASM970.control.GUI.LPanel
                     }
                     else if (_iCameraTreeType == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)
                     {
-                        DataView dv;
-                        dv = cameraDataTable.DefaultView;
-                        dv.Sort = "LogicalID ASC";
+                        cameraDataTable.DefaultView.Sort = "LogicalID ASC";
                         ((CameraUnitGroup)ItemList.Children[0]).onCamItemClicked += new RoutedEventHandler(CameraPanel_onItemClicked);
                         ((CameraUnitGroup)ItemList.Children[0]).addItem(cameraDataTable, XML_INFO.iPROSetup);
                         ((CameraUnitGroup)ItemList.Children[0]).togBut.Visibility = Visibility.Visible;
@@ -970,9 +968,7 @@ namespace ASM970.control.GUI.LPanel
                             }
                             else if (_iCameraTreeType == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)
                             {
-                                DataView dv;
-                                dv = cameraDataTable.DefaultView;
-                                dv.Sort = "LogicalID ASC";
+                                cameraDataTable.DefaultView.Sort = "LogicalID ASC";
                                 unit.onCamItemClicked += new RoutedEventHandler(CameraPanel_onItemClicked);
                                 unit.addItem(cameraDataTable, XML_INFO.iPROSetup);
                                 unit.togBut.Visibility = Visibility.Visible;
@@ -1887,9 +1883,7 @@ namespace ASM970.control.GUI.LPanel
                 // TYPE_2 set a sort; any other value keeps whatever sort the view already has.
                 if (iCameraTreeType == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_1)
                 {
-                    DataView dv;
-                    dv = cameraDataTable.DefaultView;
-                    dv.Sort = "LogicalID ASC";
+                    cameraDataTable.DefaultView.Sort = "LogicalID ASC";
                     Unit_grp.addItem(cameraDataTable, XML_INFO.iPROSetup);
                 }
                 else
@@ -1912,8 +1906,7 @@ namespace ASM970.control.GUI.LPanel
                         lstCameraGroupID.Add(-1);
                     }
                     {
-                        DataView dv;
-                        dv = cameraDataTable.DefaultView;
+                        DataView dv = cameraDataTable.DefaultView;
 
                         if (iCameraTreeType == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_0)
                         {
@@ -2005,8 +1998,7 @@ namespace ASM970.control.GUI.LPanel
                             cameraDataTable.DefaultView.Sort = "CamGroupID ASC,LogicalID ASC";
                             if (iCameraTreeType == (int)eDRAWTYPE.LG_CAMERA_TREE_TYPE_2)
                             {
-                                DataView dv = cameraDataTable.DefaultView;
-                                dv.Sort = "CamGroupID ASC,Title ASC";
+                                cameraDataTable.DefaultView.Sort = "CamGroupID ASC,Title ASC";
                             }
 
                             // Unlike the unit tree, there is no cap on the number of groups here.

@@ -361,15 +361,13 @@ namespace ASM970.control.GUI.LPanel
         /// </summary>
         public short HomeMonitorId(int chNo, int monWinNum)
         {
-            short lret = m_MonPanel.SearchHomeMonitorId(chNo, monWinNum);
-            return (lret);
+            return m_MonPanel.SearchHomeMonitorId(chNo, monWinNum);
         }
         
         //会場モニタ左面パネルのEmulator_Numberと一致するseat_numを返す
         public int HomeMonitorChannel(string strLogicalID)
         {
-            int ich = (m_MonPanel.SearchHomeMonitorChannel(strLogicalID));
-            return (ich);
+            return m_MonPanel.SearchHomeMonitorChannel(strLogicalID);
         }
         #endregion
         #region CameraPanel

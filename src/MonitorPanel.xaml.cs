@@ -69,8 +69,7 @@ namespace ASM970.control.GUI.LPanel
 				c_MonitorID = null;
 				ItemList.Children.RemoveRange(0, c);
 			}
-			ResultDat rd = new ResultDat();
-			rd = XML_INFO.getServerInfomation; 		 // CtrlInfo取得
+			ResultDat rd = XML_INFO.getServerInfomation; 		 // CtrlInfo取得
 			if (rd.ErrorCode == -1) 					 // XMLDataの取得にエラーが出た時
 			{
 				if (onNotifyLogMessage != null)
@@ -111,7 +110,6 @@ namespace ASM970.control.GUI.LPanel
 
 			c_xmlDoc = null;
 
-			rd = new ResultDat();
 			rd = XML_INFO.getStructureList((int)eDATE_KIND.MONITOR, 0, XML_INFO.UnitID); 	// Monitor情報取得
 			if (rd.ErrorCode == -1) 					 // XMLDataの取得にエラーが出た時
 			{
@@ -1135,9 +1133,7 @@ namespace ASM970.control.GUI.LPanel
 					MonitorStyleWindow window = new MonitorStyleWindow();
 					window.onMonitoDivided += new RoutedEventHandler(msw_onMonitoDivided);
 					window.onCloseWindow += new EventHandler(msw_onCloseWindow);
-					System.Windows.Point pOld = new System.Windows.Point();
-					pOld = Mouse.GetPosition(this);
-					pOld = this.PointToScreen(pOld);
+					System.Windows.Point pOld = this.PointToScreen(Mouse.GetPosition(this));
 					string monitorTitle = mtlPanel.monitorTitle;
 					string monitorDevType = mtlPanel.strDevType;
 

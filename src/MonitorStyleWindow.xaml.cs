@@ -151,11 +151,9 @@ namespace ASM970.control.GUI.LPanel
             #endregion
 
             //ASM970 - 画面显示窗末端元素数组
-            BtnASMArray = new Button[BtnASMArray_1.Length];
             BtnASMArray = BtnASMArray_1;
 
             //GXD - 画面显示窗末端元素数组
-            BtnGXDArray = new Button[BtnGXDArray_1.Length];
             BtnGXDArray = BtnGXDArray_1;
 
             //初始化前件控件为隐藏状态
@@ -287,8 +285,7 @@ namespace ASM970.control.GUI.LPanel
             Storyboard s1 = new Storyboard();
             s1.Completed += new EventHandler(s1_Completed);
 
-            Duration duration;
-            duration = new Duration(TimeSpan.FromMilliseconds(animationTime));
+            Duration duration = new Duration(TimeSpan.FromMilliseconds(animationTime));
 
             double fullHeight = 0;
             double fullWidth = 0;
