@@ -196,7 +196,7 @@ namespace ASM970.control.GUI.LPanel
         {
             Int16 id = (Int16)dtrow["UnitID"];
             Int32 lid = (Int32)dtrow["LogicalID"];
-            String modelpath = dtrow["Model"].ToString();
+            String modelName = dtrow["Model"].ToString();
 
             UnitID = id;
             DvrID = lid;
@@ -257,11 +257,11 @@ namespace ASM970.control.GUI.LPanel
             iPROSetup = strIPROSetup;
 
             // With no matching key, the icon stays collapsed.
-            foreach (var imgpath in hs_dvrImgPath.Keys)
+            foreach (var modelKey in hs_dvrImgPath.Keys)
             {
-                if (modelpath.Contains(imgpath as string))
+                if (modelName.Contains(modelKey as string))
                 {
-                    var img_path = hs_dvrImgPath[imgpath] as string;
+                    var img_path = hs_dvrImgPath[modelKey] as string;
                     this.BeginInit();
                     imgarea.Source = new BitmapImage(new Uri(img_path, UriKind.RelativeOrAbsolute));
                     this.EndInit();
